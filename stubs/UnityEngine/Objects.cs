@@ -152,11 +152,15 @@ namespace UnityEngine
             for (int axis = 0; axis < 3; axis++)
             {
                 float sign = Math.Sign(motion[axis]);
+                if (sign == 0f)
+                {
+                    continue;
+                }
                 float distance = Math.Abs(motion[axis]);
-                foreach (Collider other in Engine.components.OfType<Collider>())
+                foreach (Collider other in Physics.Colliders())
                 {
                     float room = other == this ? float.MaxValue : Room(other, axis, sign);
-                    if (sign != 0f && room <= distance)
+                    if (room <= distance)
                     {
                         distance = room;
                         isGrounded |= axis == 1 && sign < 0f;
@@ -173,7 +177,7 @@ namespace UnityEngine
     {
         public static Vector3 gravity => new Vector3(0f, -9.81f, 0f);
 
-        static IEnumerable<Collider> Colliders() => Engine.components.OfType<Collider>();
+        internal static IEnumerable<Collider> Colliders() => Engine.components.OfType<Collider>();
 
         // True when a collider on a layer in the mask overlaps the sphere.
         public static bool CheckSphere(Vector3 position, float radius, int layerMask)

@@ -44,7 +44,7 @@ namespace UnityEngine
             {
                 body.transform.position += body.velocity * Time.deltaTime;
                 Collider own = body.GetComponent<Collider>();
-                foreach (Collider other in components.OfType<Collider>().ToList())
+                foreach (Collider other in Physics.Colliders().ToList())
                 {
                     if (own == null || other == own || !own.Touches(other))
                     {
