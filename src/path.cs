@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Drives the enemy: chases when the player is within 15 units, otherwise roams to random walkable
-/// nodes, and switches into stalking near the player after 60 seconds without a chase.
+/// Drives the enemy: chases when the player is in sight within 15 units, otherwise roams to random
+/// walkable nodes, and switches into stalking near the player after 60 seconds without a chase.
 /// </summary>
 public class path : MonoBehaviour
 {
@@ -106,15 +106,12 @@ public class path : MonoBehaviour
         endRay.y = startRay.y;
 
        
-        // Chase is only re-armed when within 15 units and the linecast reports a hit; any collider
-        // on the line counts, since no mask is passed.
-        if (Vector3.Distance(target.position, seeker.position) < 15)
+        // Chase is only re-armed when within 15 units and no collider on obstacleMask blocks the
+        // line to the player; otherwise the countdown, then roaming, go on.
+        if (Vector3.Distance(target.position, seeker.position) < 15 && !Physics.Linecast(startRay,endRay, obstacleMask))
         {
-            if (Physics.Linecast(startRay,endRay))
-            {
-                timeRemaining = 10f;
-                Chase();
-            }
+            timeRemaining = 10f;
+            Chase();
         }
         else if( timeRemaining > 0)
         {
@@ -184,8 +181,8 @@ public class path : MonoBehaviour
          // kept.
          FindTravelPath(seeker.position, randTargetPos);
 
-        // Throws if the path is empty, which happens when start and target map to the same node.
-        finalNode = pathFollow[pathFollow.Count - 1];
+        // An empty path means start and target map to the same node, which is then the final one.
+        finalNode = pathFollow.Count > 0 ? pathFollow[pathFollow.Count - 1] : grid.NodeFromWorldPoint(randTargetPos);
         stuckMagnitude = finalNode.worldPosition - seeker.position;
 
         if (stuckMagnitude.magnitude > 1)
@@ -235,7 +232,7 @@ public class path : MonoBehaviour
         }
         FindTravelPath(seeker.position, randTargetPos);
 
-        finalNode = pathFollow[pathFollow.Count - 1];
+        finalNode = pathFollow.Count > 0 ? pathFollow[pathFollow.Count - 1] : grid.NodeFromWorldPoint(randTargetPos);
         stuckMagnitude = finalNode.worldPosition - seeker.position;
 
         if (stuckMagnitude.magnitude > 1)
@@ -281,17 +278,17 @@ public class path : MonoBehaviour
             // +
             // the hcost which is the shortest distance between two locations if there
             // were no terrain type to cost itemes and obstacles but could be travled through
-            // is less or the same that node becomes current as long as the hcost is also less than the hcost of current
+            // is less that node becomes current, and if it is the same it does as long as the hcost is also less than the hcost of current
 
             for (int i = 1; i < toSearch.Count; i++)
             {
                 int toSearchFCost = toSearch[i].fCost;
                 int currentFCost = current.fCost;
-                // A candidate only replaces current when its hCost is strictly lower, so equal
-                // fCost ties keep the earlier one.
+                // A lower fCost wins; on equal fCost only a strictly lower hCost does, so other ties
+                // keep the earlier one.
                 if (toSearchFCost < currentFCost || toSearchFCost == currentFCost)
                 {
-                    if (toSearch[i].hCost < current.hCost)
+                    if (toSearchFCost < currentFCost || toSearch[i].hCost < current.hCost)
                     {
                         current = toSearch[i];
                     }
@@ -411,14 +408,13 @@ public class path : MonoBehaviour
             directionVec,
             turnSpeed2
         );
-        // Velocity is only set when farther than maxSpeed, which is 7 units; closer than that the
-        // last velocity keeps being used.
+        // The offset is clamped to maxSpeed, so within 7 units the enemy slows as it arrives.
         if ((returnVec.magnitude) > maxSpeed)
         {
             returnVec.Normalize();
             returnVec *= maxSpeed;
-            rb.velocity = returnVec;
         }
+        rb.velocity = returnVec;
         returnVec = target.position - seeker.position;
         if ((returnVec.magnitude) < radiusOfSatisfaction2)
         {

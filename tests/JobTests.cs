@@ -156,11 +156,37 @@ public class EnemyTests
         Game.Frames(250);
         Assert.True(body.velocity.z > 6.9f);
         Game.Frames(260);
-        // Beside the corridor, away from any step along its path.
+        // Beside the corridor, away from any step along its path; first behind a wall, so unseen.
         Vector3 side = new Vector3(Scenes.enemy.transform.position.x < 0f ? -1f : 1f, 0f, 0f);
+        GameObject wall = Scenes.Box("wall", Scenes.enemy.transform.position + side * 6f, new Vector3(1f, 4f, 4f), 0);
+        Scenes.player.transform.position = Scenes.enemy.transform.position + side * 12f + Vector3.up * 0.5f;
+        Game.Frames(1);
+        Assert.True(Vector3.Distance(side * 7f, body.velocity) > 1f);
+        wall.transform.position += Vector3.up * 100f;
         Scenes.player.transform.position = Scenes.enemy.transform.position + side * 12f + Vector3.up * 0.5f;
         Game.Frames(1);
         Game.AssertNear(side * 7f, body.velocity);
+    }
+
+    [Fact]
+    public void OnItsTargetsOwnNodeItStopsWhetherRoamingOrStalking()
+    {
+        foreach (bool stalking in new[] { false, true })
+        {
+            // One node, so every target falls on the enemy's own node and its path is empty.
+            Game.Load(() =>
+            {
+                Scenes.Enemy(new Vector3(0f, 0.5f, 0f));
+                Scenes.Player(new Vector3(0f, 1f, 40f));
+                enemyPath = Scenes.World(new Vector2(2f, 2f), 1f);
+            });
+            Engine.SetField(enemyPath, "timeRemaining", 0f);
+            Engine.SetField(enemyPath, "stalkMode", stalking);
+            Rigidbody body = Scenes.enemy.GetComponent<Rigidbody>();
+            body.velocity = Vector3.right;
+            Game.Frames(1);
+            Game.AssertNear(Vector3.zero, body.velocity);
+        }
     }
 
     [Fact]

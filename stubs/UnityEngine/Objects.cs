@@ -179,15 +179,15 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> Colliders() => Engine.components.OfType<Collider>();
 
+        // The colliders on a layer in the mask.
+        static IEnumerable<Collider> Colliders(int layerMask) =>
+            Colliders().Where(collider => (layerMask & (1 << collider.gameObject.layer)) != 0);
+
         // True when a collider on a layer in the mask overlaps the sphere.
         public static bool CheckSphere(Vector3 position, float radius, int layerMask)
         {
-            return Colliders().Any(collider =>
+            return Colliders(layerMask).Any(collider =>
             {
-                if ((layerMask & (1 << collider.gameObject.layer)) == 0)
-                {
-                    return false;
-                }
                 Vector3 nearest = Vector3.zero;
                 for (int axis = 0; axis < 3; axis++)
                 {
@@ -197,10 +197,10 @@ namespace UnityEngine
             });
         }
 
-        // True when the segment meets a collider that does not hold its start.
-        public static bool Linecast(Vector3 start, Vector3 end)
+        // True when the segment meets a collider on a layer in the mask that does not hold its start.
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
         {
-            return Colliders().Any(collider =>
+            return Colliders(layerMask).Any(collider =>
             {
                 float enter = 0f, exit = 1f, outside = 0f;
                 for (int axis = 0; axis < 3; axis++)
