@@ -11,12 +11,12 @@ public class enemyCollision : MonoBehaviour
     [SerializeField]
     private Transform trans;
 
-    private float obstacleBumpSeed;
+    private float obstacleBumpSpeed;
 
 
     void Start()
     {
-        obstacleBumpSeed = 0.1f;
+        obstacleBumpSpeed = 0.1f;
     }
 
 
@@ -47,11 +47,11 @@ public class enemyCollision : MonoBehaviour
             // bumps the enemy sideways depending on which side of it the obstacle is
             if (rightMag < 0)
             { // bump right
-                trans.position += trans.right * obstacleBumpSeed;
+                trans.position += trans.right * obstacleBumpSpeed;
             }
             else
             { // bump left
-                trans.position += trans.right * -1f * obstacleBumpSeed;
+                trans.position += trans.right * -1f * obstacleBumpSpeed;
             }
         }
 

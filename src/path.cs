@@ -31,7 +31,7 @@ public class path : MonoBehaviour
 
     float turnSpeed2;
 
-    float obstacleBumpSeed;
+    float obstacleBumpSpeed;
     List<Node> pathFollow = new List<Node>();
 
     Node finalNode;
@@ -51,7 +51,7 @@ public class path : MonoBehaviour
         radiusOfSatisfaction = 0.1f;
         maxSpeed = 7f;
         turnSpeed2 = 0.5f;
-        obstacleBumpSeed = 0.1f;
+        obstacleBumpSpeed = 0.1f;
         radiusOfSatisfaction2 = 0.1f;
         FindTravelPath(seeker.position, target.position);
 
@@ -264,7 +264,7 @@ public class path : MonoBehaviour
         Node startNode = grid.NodeFromWorldPoint(startPos);
         Node endNode = grid.NodeFromWorldPoint(targetPos);
         List<Node> toSearch = new List<Node>();
-        HashSet<Node> seached = new HashSet<Node>();
+        HashSet<Node> searched = new HashSet<Node>();
         // add the starting node to the list of nodes that we need to search first
         toSearch.Add(startNode);
 
@@ -296,11 +296,11 @@ public class path : MonoBehaviour
             }
 
             // after we check all the neighbors we have found the most efficent node now to form a part of our path
-            // remove it from the search list and move it to the seached list
+            // remove it from the search list and move it to the searched list
             toSearch.Remove(current);
-            seached.Add(current);
+            searched.Add(current);
 
-            // then we check if it is the end node if so we return the path recorded when we moved a node to the serached list
+            // then we check if it is the end node if so we return the path recorded when we moved a node to the searched list
             if (current == endNode)
             {
                 ReturnPath(startNode, endNode);
@@ -310,13 +310,12 @@ public class path : MonoBehaviour
             // if we have not found the node we search again using the none nodes in the grid
             foreach (Node next in grid.GetNeighbors(current))
             {
-                if (next.canTravel && !seached.Contains(next))
+                if (next.canTravel && !searched.Contains(next))
                 {
                     int updatedNextGCost = current.gCost + GetDistance(current, next);
-                    int nextGCpst = next.gCost;
 
                     // if the cost of the next nodes travel is less than its g cost then we update it and add it to the pathfollow list
-                    if (updatedNextGCost < nextGCpst || !toSearch.Contains(next))
+                    if (updatedNextGCost < next.gCost || !toSearch.Contains(next))
                     {
                         next.gCost = updatedNextGCost;
                         next.hCost = GetDistance(next, endNode);
@@ -353,17 +352,17 @@ public class path : MonoBehaviour
     int GetDistance(Node nodeA, Node nodeB)
     {
         // this method calc the distance between the x and y positions of the two nodes meaning the distance between the current node and a given neighbor
-        int distamceX = Mathf.Abs(nodeA.gridX - nodeB.gridX);
+        int distanceX = Mathf.Abs(nodeA.gridX - nodeB.gridX);
         int distanceY = Mathf.Abs(nodeA.gridY - nodeB.gridY);
         // Octile distance with diagonals costing 14 and straight steps 10, for example dx 3 and dy
         // 1 gives 14 plus 20, which is 34.
-        if (distamceX > distanceY)
+        if (distanceX > distanceY)
         {
-            return (14*distanceY + 10* (distamceX - distanceY));
+            return (14*distanceY + 10* (distanceX - distanceY));
         }
         else
         {
-            return (14 * distamceX + 10 * (distanceY - distamceX));
+            return (14 * distanceX + 10 * (distanceY - distanceX));
         }
     }
     void RunKinematicArrive(Vector3 nextNode)
@@ -400,7 +399,6 @@ public class path : MonoBehaviour
         Vector3 returnVec = target.position - seeker.position;
         returnVec.y = 0;
 
-        Vector3 targPosition = target.position;
         Quaternion directionVec = Quaternion.LookRotation(returnVec);
         // Turns at most 0.5 degrees per frame, so turning speed depends on frame rate.
         seeker.rotation = Quaternion.RotateTowards(
