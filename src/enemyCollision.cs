@@ -31,17 +31,17 @@ public class enemyCollision : MonoBehaviour
         }
         if (collision.gameObject.tag == "Obstacle")
         {
-            // makes a object, useable variable that handles the enemies rotation
-            Vector3 objectsRotationDifference = collision.gameObject.transform.position - trans.position;
-            objectsRotationDifference.Normalize();
-            objectsRotationDifference.y = 0f;
+            // the flat direction from the enemy to the obstacle
+            Vector3 toObstacle = collision.gameObject.transform.position - trans.position;
+            toObstacle.Normalize();
+            toObstacle.y = 0f;
 
-            Debug.DrawRay(trans.position + Vector3.up, objectsRotationDifference, Color.yellow);
+            Debug.DrawRay(trans.position + Vector3.up, toObstacle, Color.yellow);
             Debug.DrawRay(trans.position + Vector3.up, trans.right, Color.cyan);
 
             // Positive means the obstacle lies to the enemy's right, so the move goes the opposite
             // way.
-            float rightMag = Vector3.Dot(trans.right, objectsRotationDifference);
+            float rightMag = Vector3.Dot(trans.right, toObstacle);
             print(rightMag);
 
             // bumps the enemy sideways depending on which side of it the obstacle is

@@ -152,7 +152,6 @@ public class path : MonoBehaviour
     }
     void Seek()
     {
-        Vector3 stuckMagnitude = randTargetPos - seeker.position;
         float distance = Vector3.Distance(randTargetPos, seeker.position);
         print("Target Pos is " + randTargetPos.ToString());
         print("distance is " + distance.ToString());
@@ -183,9 +182,9 @@ public class path : MonoBehaviour
 
         // An empty path means start and target map to the same node, which is then the final one.
         finalNode = pathFollow.Count > 0 ? pathFollow[pathFollow.Count - 1] : grid.NodeFromWorldPoint(randTargetPos);
-        stuckMagnitude = finalNode.worldPosition - seeker.position;
+        Vector3 toFinalNode = finalNode.worldPosition - seeker.position;
 
-        if (stuckMagnitude.magnitude > 1)
+        if (toFinalNode.magnitude > 1)
         {
             if (pathFollow.Count > 0)
             {
@@ -206,7 +205,6 @@ public class path : MonoBehaviour
     void Stalk()
     {
         print("inside stalk");
-        Vector3 stuckMagnitude = randTargetPos - seeker.position;
         if (Vector3.Distance(randTargetPos, seeker.position) < 10)
         {
             print("inside check");
@@ -233,9 +231,9 @@ public class path : MonoBehaviour
         FindTravelPath(seeker.position, randTargetPos);
 
         finalNode = pathFollow.Count > 0 ? pathFollow[pathFollow.Count - 1] : grid.NodeFromWorldPoint(randTargetPos);
-        stuckMagnitude = finalNode.worldPosition - seeker.position;
+        Vector3 toFinalNode = finalNode.worldPosition - seeker.position;
 
-        if (stuckMagnitude.magnitude > 1)
+        if (toFinalNode.magnitude > 1)
         {
             if (pathFollow.Count > 0)
             {
@@ -368,53 +366,53 @@ public class path : MonoBehaviour
     void RunKinematicArrive(Vector3 nextNode)
     {
         // this is the fitered kinematic arrive algo that is for travel between nodes in pathfinding (i kept kinematic arrive and not blended to avoid the jitters people were seeing where it would nudge back and forth a lot 
-        Vector3 rotationVector = nextNode - seeker.position;
-        rotationVector.y = 0;
+        Vector3 toNextNode = nextNode - seeker.position;
+        toNextNode.y = 0;
         // LookRotation of a zero vector logs a warning and gives identity, which happens when
         // exactly on the node.
-        Quaternion directionVector = Quaternion.LookRotation(rotationVector);
+        Quaternion targetRotation = Quaternion.LookRotation(toNextNode);
         seeker.rotation = Quaternion.RotateTowards(
             seeker.rotation,
-            directionVector,
+            targetRotation,
             turnSpeed2
         );
         // Inside the radius the reached node is dropped and the enemy stops for the frame; at
         // exactly the radius neither branch runs.
-        if (rotationVector.magnitude < radiusOfSatisfaction)
+        if (toNextNode.magnitude < radiusOfSatisfaction)
         {
             pathFollow.RemoveAt(0);
             rb.velocity = Vector3.zero;
         }
 
-        if (rotationVector.magnitude > radiusOfSatisfaction)
+        if (toNextNode.magnitude > radiusOfSatisfaction)
         {
-            rotationVector.Normalize();
-            rotationVector *= maxSpeed;
-            rb.velocity = rotationVector;
+            toNextNode.Normalize();
+            toNextNode *= maxSpeed;
+            rb.velocity = toNextNode;
         }
     }
     void RunKinematicArrive()
     {
         // same but for chase!
-        Vector3 returnVec = target.position - seeker.position;
-        returnVec.y = 0;
+        Vector3 toTarget = target.position - seeker.position;
+        toTarget.y = 0;
 
-        Quaternion directionVec = Quaternion.LookRotation(returnVec);
+        Quaternion targetRotation = Quaternion.LookRotation(toTarget);
         // Turns at most 0.5 degrees per frame, so turning speed depends on frame rate.
         seeker.rotation = Quaternion.RotateTowards(
             seeker.rotation,
-            directionVec,
+            targetRotation,
             turnSpeed2
         );
         // The offset is clamped to maxSpeed, so within 7 units the enemy slows as it arrives.
-        if ((returnVec.magnitude) > maxSpeed)
+        if ((toTarget.magnitude) > maxSpeed)
         {
-            returnVec.Normalize();
-            returnVec *= maxSpeed;
+            toTarget.Normalize();
+            toTarget *= maxSpeed;
         }
-        rb.velocity = returnVec;
-        returnVec = target.position - seeker.position;
-        if ((returnVec.magnitude) < radiusOfSatisfaction2)
+        rb.velocity = toTarget;
+        toTarget = target.position - seeker.position;
+        if ((toTarget.magnitude) < radiusOfSatisfaction2)
         {
             rb.velocity = Vector3.zero;
         }
