@@ -29,7 +29,7 @@ public class path : MonoBehaviour
 
     float maxSpeed;
 
-    float turnSpeed2;
+    float turnSpeed;
 
     float obstacleBumpSpeed;
     List<Node> pathFollow = new List<Node>();
@@ -50,7 +50,7 @@ public class path : MonoBehaviour
         grid = GetComponent<WorldDecomposer>();
         radiusOfSatisfaction = 0.1f;
         maxSpeed = 7f;
-        turnSpeed2 = 0.5f;
+        turnSpeed = 0.5f;
         obstacleBumpSpeed = 0.1f;
         radiusOfSatisfaction2 = 0.1f;
         FindTravelPath(seeker.position, target.position);
@@ -374,7 +374,7 @@ public class path : MonoBehaviour
         seeker.rotation = Quaternion.RotateTowards(
             seeker.rotation,
             targetRotation,
-            turnSpeed2
+            turnSpeed
         );
         // Inside the radius the reached node is dropped and the enemy stops for the frame; at
         // exactly the radius neither branch runs.
@@ -402,7 +402,7 @@ public class path : MonoBehaviour
         seeker.rotation = Quaternion.RotateTowards(
             seeker.rotation,
             targetRotation,
-            turnSpeed2
+            turnSpeed
         );
         // The offset is clamped to maxSpeed, so within 7 units the enemy slows as it arrives.
         if ((toTarget.magnitude) > maxSpeed)
